@@ -56,13 +56,6 @@ namespace Vuforia
                 animation = GameObject.Find("Girl_Ghost").GetComponent<Animation>();
             }
 
-            // This listener is added once and never removed, while tracking-found adds
-            // spell_action again; a click can then call spellClick more than once.
-            spell.GetComponent<Button>().onClick.AddListener(() => {
-                spellClick();
-            });
-            
-
             aim_found.SetActive(false);
         }
 
