@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -12,6 +14,10 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
     static readonly TextWriter stdout = Console.Out;
+    /// <summary>The static state that a restart of the app sets anew, as it was before any test.</summary>
+    static readonly (FieldInfo field, object value)[] initial = new[] { typeof(Util), typeof(PhotoPage), typeof(WWWHandler), typeof(Time) }
+        .SelectMany(t => t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
+        .Where(f => !f.IsInitOnly && !f.IsLiteral).Select(f => (f, f.GetValue(null))).ToArray();
     readonly StringWriter output = new StringWriter();
     protected readonly string data = Directory.CreateTempSubdirectory("game").FullName;
 
@@ -20,8 +26,8 @@ public abstract class GameTest : IDisposable
     /// <summary>A cold start of the app: its static state as new, then setup, then the start.</summary>
     protected string Start(string size = "1080x1920", GameServer server = null, Action setup = null)
     {
-        foreach (Type type in new[] { typeof(Util), typeof(PhotoPage), typeof(WWWHandler), typeof(Time), typeof(CustomUrlSchemeAndroid) })
-            type.TypeInitializer.Invoke(null, null);
+        foreach ((FieldInfo field, object value) in initial) field.SetValue(null, value);
+        CustomUrlSchemeAndroid.installedPackages.Clear();
         setup?.Invoke();
         int from = output.GetStringBuilder().Length;
         Game.server?.Stop();

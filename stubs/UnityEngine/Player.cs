@@ -121,12 +121,12 @@ namespace UnityEngine
                 if (c.wait is WaitForEndOfFrame) Step(c);
             Input.mouseDown = Input.mouseUp = Input.escapeUp = false;
             Input.guiTap = null;
-            if (Application.nextLevel != null) Load();
+            if (Application.nextLevel != null) Load(Application.nextLevel);
         }
 
-        static void Load()
+        /// <summary>The old level goes and the builder makes the new one.</summary>
+        public static void Load(string name)
         {
-            string name = Application.nextLevel;
             Application.nextLevel = null;
             foreach (MonoBehaviour b in behaviours.ToArray())
                 if (b.awoken && Live(b)) Call(b, "OnDisable");
