@@ -50,7 +50,7 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
-        Game.server.Stop();
+        Game.server?.Stop();
         Console.SetOut(stdout);
         Directory.Delete(data, true);
     }

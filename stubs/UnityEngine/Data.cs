@@ -115,10 +115,9 @@ namespace UnityEngine
             new WebCamDevice { name = "front camera", isFrontFacing = true }
         };
 
-        public string deviceName;
         public bool isPlaying;
 
-        public WebCamTexture(string deviceName) { this.deviceName = name = deviceName; }
+        public WebCamTexture(string deviceName) { name = deviceName; }
 
         public override int width => isPlaying ? 1280 : 16;
         public override int height => isPlaying ? 720 : 16;
@@ -131,7 +130,7 @@ namespace UnityEngine
         public static int width = 1080, height = 1920;
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperCenter, MiddleLeft, MiddleCenter }
 
     public enum TextClipping { Overflow, Clip }
 

@@ -97,7 +97,6 @@ namespace UnityEngine
             p?.children.Add(this);
         }
 
-        public int childCount => children.Count;
         public int GetChildCount() => children.Count;
         public Transform GetChild(int index) => children[index];
     }
