@@ -96,7 +96,7 @@ public static class Levels
             }
             if (sized[0].EndsWith("!")) last.SetActive(false);
         }
-        foreach (MonoBehaviour script in made.Values.SelectMany(o => o.GetComponentsInChildren<MonoBehaviour>(true)).Distinct())
+        foreach (MonoBehaviour script in made.Values.Where(o => !o.transform.parent).SelectMany(o => o.GetComponentsInChildren<MonoBehaviour>(true)))
             if (script.GetType().Assembly == typeof(Util).Assembly) Fill(script, made);
         return made;
     }
