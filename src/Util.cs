@@ -87,11 +87,12 @@ public class Util : MonoBehaviour {
 	/// Named from the time to the second; a name already taken moves on a second.
 	/// </summary>
 	public static string createImageName(){
-		DateTime time = DateTime.Now;
-		while (File.Exists(Path.Combine(Application.persistentDataPath, time.ToString("yyyyMMddHHmmss") + ".jpg"))) {
-			time = time.AddSeconds(1);
+		for (DateTime time = DateTime.Now; ; time = time.AddSeconds(1)) {
+			string name = time.ToString("yyyyMMddHHmmss") + ".jpg";
+			if (!File.Exists(Path.Combine(Application.persistentDataPath, name))) {
+				return name;
+			}
 		}
-		return time.ToString("yyyyMMddHHmmss") + ".jpg";
 	}
 
 	public static int getGhostCount(){
