@@ -64,7 +64,7 @@ public class LoadingAnimation : MonoBehaviour {
 			frameCounter++;
 		} else {
 			frameCounter = 0;
-			Util.showCaughtMovie = false;
+			Util.showLoadingMovie = false;
 			StartCoroutine (Util.FadeOut (movie, 0f, 0));
 			// Navigation happens only after the last frame has shown, using the page that the
 			// caller stored in Util.page.
