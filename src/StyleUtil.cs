@@ -123,7 +123,7 @@ public class StyleUtil : MonoBehaviour {
 	public static GUIStyle getButtonStyle(){
 		button_style = new GUIStyle ();
 		// If the asset is missing or is not a Texture2D, the background stays null.
-		button_style.normal.background = Resources.Load ("Resources/Materials/transparent") as Texture2D;
+		button_style.normal.background = Resources.Load ("Materials/transparent") as Texture2D;
 
 		return button_style;
 	}
