@@ -160,11 +160,11 @@ public class PhotoPage : MonoBehaviour {
 					// The front camera is turned 180 degrees about Y and 90 about Z, while the
 					// back camera uses 0 and 270, so the two feeds are oriented differently on
 					// screen.
-					camPlane.transform.rotation = Quaternion.Euler(camPlane.transform.localRotation.x, 180f, 90f);
+					camPlane.transform.rotation = Quaternion.Euler(camPlane.transform.localRotation.eulerAngles.x, 180f, 90f);
 					print("update using front cam");
 				} else{
 					camPlane.transform.localScale = new Vector3(camPlane.transform.localScale.x, camPlane.transform.localScale.y, camPlane.transform.localScale.z);
-					camPlane.transform.rotation = Quaternion.Euler(camPlane.transform.localRotation.x, 0f, 270f);
+					camPlane.transform.rotation = Quaternion.Euler(camPlane.transform.localRotation.eulerAngles.x, 0f, 270f);
 					print("update using back cam");
 				}
 
