@@ -9,7 +9,7 @@ public class AndroidHandlerPlugin : MonoBehaviour {
         print ("shareToWhatsapp: " + path);
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
             using ( AndroidJavaObject jo2 = new AndroidJavaObject("com.quabeliaGhost.Utilities" , jo) )
             {
                 jo2.Call( "shareToWhatsapp" , path);
@@ -20,7 +20,7 @@ public class AndroidHandlerPlugin : MonoBehaviour {
     public static void shareToFacebook(string path, string message){
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
             using (AndroidJavaObject jo2 = new AndroidJavaObject("com.quabeliaGhost.Utilities" , jo) )
             {
                 jo2.Call( "shareToFacebook" , path, message);
@@ -31,7 +31,7 @@ public class AndroidHandlerPlugin : MonoBehaviour {
     public static void shareToLine(string path){
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
             using (AndroidJavaObject jo2 = new AndroidJavaObject("com.quabeliaGhost.Utilities" , jo))
             {
                 jo2.Call( "shareToLine" , path);
@@ -42,7 +42,7 @@ public class AndroidHandlerPlugin : MonoBehaviour {
     public static void shareToWeibo(string path){
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
             using (AndroidJavaObject jo2 = new AndroidJavaObject("com.quabeliaGhost.Utilities" , jo))
             {
                 jo2.Call( "shareToWeibo" , path);
@@ -53,7 +53,7 @@ public class AndroidHandlerPlugin : MonoBehaviour {
     public static void savePhoto(string path){
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
             using (AndroidJavaObject jo2 = new AndroidJavaObject("com.quabeliaGhost.Utilities" , jo))
             {
                 jo2.Call( "savePhoto" , path);
@@ -64,7 +64,7 @@ public class AndroidHandlerPlugin : MonoBehaviour {
     public static void showAlert(string title, string message, string ok){
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
             using (AndroidJavaObject jo2 = new AndroidJavaObject("com.quabeliaGhost.Utilities" , jo))
             {
                 jo2.Call( "showAlert" , title, message, ok);
@@ -76,7 +76,7 @@ public class AndroidHandlerPlugin : MonoBehaviour {
         Debug.Log("openURL!");
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
             using (AndroidJavaObject jo2 = new AndroidJavaObject("com.quabeliaGhost.Utilities" , jo))
             {
                 jo2.Call( "openURL" , url);
@@ -88,7 +88,7 @@ public class AndroidHandlerPlugin : MonoBehaviour {
         Debug.Log("showContentInWebview start!");
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
             using (AndroidJavaObject jo2 = new AndroidJavaObject("com.quabeliaGhost.Utilities" , jo))
             {
                 jo2.Call( "showContentInWebview" , path);
@@ -99,7 +99,7 @@ public class AndroidHandlerPlugin : MonoBehaviour {
     public static void callIsAndroidTablet(){
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
             using (AndroidJavaObject jo2 = new AndroidJavaObject("com.quabeliaGhost.Utilities" , jo))
             {
                 jo2.Call("isTablet");
@@ -110,7 +110,7 @@ public class AndroidHandlerPlugin : MonoBehaviour {
     public static void showToast(string message){
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
             using (AndroidJavaObject jo2 = new AndroidJavaObject("com.quabeliaGhost.Utilities" , jo))
             {
                 jo2.Call("showToast", message);
@@ -123,7 +123,7 @@ public class AndroidHandlerPlugin : MonoBehaviour {
 
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
             using (AndroidJavaObject jo2 = new AndroidJavaObject("com.quabeliaGhost.Utilities" , jo))
             {
                 if(Util.isChinese){
